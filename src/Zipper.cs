@@ -12,7 +12,7 @@ namespace zuzi {
         public void Process(string item) {
             // Trailing separators are removed so "C:\data\" yields the name "data" and the parent
             // "C:\", not an empty name.
-            var trimmed = item.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            var trimmed = Path.GetFullPath(item).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             var basename = CreateValidFilename(Path.GetDirectoryName(trimmed), Path.GetFileName(trimmed));
             // The count covers files in all subfolders; empty folders are not counted.
             int files = Directory.GetFiles(item, "*.*", SearchOption.AllDirectories).Length;

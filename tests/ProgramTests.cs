@@ -17,7 +17,11 @@ namespace zuzi {
         }
 
         private string Run(params string[] args) {
-            var start = new ProcessStartInfo("dotnet") { WorkingDirectory = work, RedirectStandardOutput = true };
+            return RunIn(work, args);
+        }
+
+        private string RunIn(string folder, params string[] args) {
+            var start = new ProcessStartInfo("dotnet") { WorkingDirectory = folder, RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "zuzi.dll"));
             foreach (var arg in args)
                 start.ArgumentList.Add(arg);
@@ -42,13 +46,15 @@ namespace zuzi {
 
         [Fact]
         public void ZipsFolderAsTopEntry() {
-            MakeData();
+            var data = MakeData();
             Run("data");
             var zip = Path.Combine(work, "data.zip");
             Assert.Equal(new[] { "data/a.txt", "data/sub/b.txt" }, Entries(zip));
             using var archive = ZipFile.OpenRead(zip);
             using var reader = new StreamReader(archive.GetEntry("data/sub/b.txt").Open());
             Assert.Equal("beta", reader.ReadToEnd());
+            RunIn(data, ".");
+            Assert.Equal(new[] { "data/a.txt", "data/sub/b.txt" }, Entries(Path.Combine(work, "data (2).zip")));
         }
 
         [Fact]
