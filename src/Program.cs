@@ -22,14 +22,14 @@ namespace zuzi {
                 var dir = attributes.HasFlag(FileAttributes.Directory);
                 WriteLineIn(ConsoleColor.Gray, "Running in " + (dir ? "zip" : "unzip") + "-mode for " + (dir ? "folder" : "file") + " \"" + file + "\"");
 
-                bool includeBaseDirectory = false;
+                bool root = false;
                 string targetFolder = "";
                 // A second argument means "-root" when zipping and a target folder when unzipping;
                 // any other word given with a folder is silently ignored.
                 if (args.Length == 2) {
                     // The check is case-insensitive, so "-ROOT" and "-Root" also match.
                     if (dir && args[1].ToLower() == "-root")
-                        includeBaseDirectory = true;
+                        root = true;
 
                     if (!dir)
                         targetFolder = args[1];
@@ -39,7 +39,7 @@ namespace zuzi {
                 if (!dir) {
                     processor = new Unzipper(targetFolder);
                 } else {
-                    processor = new Zipper(includeBaseDirectory);
+                    processor = new Zipper(root);
                 }
 
                 processor.Process(file);
